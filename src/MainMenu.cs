@@ -1,0 +1,14 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public class MainMenu : MonoBehaviour
+{
+    public void jugar()
+    {
+        SceneManager.LoadScene("SelectLevel");
+    }
+
+    public void salir(){
+        Application.Quit();
+    }
+}
