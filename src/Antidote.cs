@@ -37,6 +37,7 @@ public class Antidote : MonoBehaviour
         if (isWithBubble){
             mm.addCoralCount();
             bubble.destroy();
+            isWithBubble = false; //la burbuja ya se uso
         }
 
         transform.position = startPos;

@@ -209,7 +209,7 @@ public class GameTests
     }
 
     [Fact]
-    public void AntidoteSavesOnlyOnABubbleOfItsId()
+    public void AntidoteSavesOnceAndOnlyOnABubbleOfItsId()
     {
         Scene(4);
         Play("touch Antidoto2 Burbuja1(Clone)", "wait 0.02", "send Antidoto2 OnMouseUp", "wait 0.02");
@@ -218,6 +218,9 @@ public class GameTests
         Play("touch Antidoto1 Burbuja1(Clone)", "wait 0.02", "send Antidoto1 OnMouseUp", "wait 0.02");
         Assert.Equal("X 11", Shown("Corales"));
         Assert.Null(GameObject.Find("Burbuja1(Clone)"));
+        Play("send Antidoto1 OnMouseDown", "send Antidoto1 OnMouseUp", "wait 0.02");
+        Assert.Equal("X 11", Shown("Corales"));
+        Assert.Equal(11, GameObject.FindGameObjectsWithTag("Coral").Length);
     }
 
     [Fact]
