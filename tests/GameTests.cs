@@ -271,6 +271,7 @@ public class GameTests
         float x = GameObject.Find("Pieza1(Clone)").transform.position.x;
         Assert.True(x > -4);
         Drop(1, "Base");
+        Assert.True(GameObject.Find("Pieza1(Clone)").transform.position.y < 0);
         for (int part = 2; part <= 5; part++)
             Drop(part, $"Pieza{part - 1}(Clone)");
         Assert.Equal("Puntuación: 2000", Shown("GanastePerdiste"));
