@@ -128,8 +128,6 @@ namespace UnityEngine
 
         public Transform transform => gameObject.transform;
 
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
-
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
@@ -153,11 +151,7 @@ namespace UnityEngine
         public void Translate(Vector3 translation) => position = position + translation;
     }
 
-    public class Behaviour : Component
-    {
-    }
-
-    public class MonoBehaviour : Behaviour
+    public class MonoBehaviour : Component
     {
         internal bool awoken, started;
 

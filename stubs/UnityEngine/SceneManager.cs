@@ -37,12 +37,11 @@ namespace UnityEngine.Networking
 {
     public class UnityWebRequestAsyncOperation
     {
-        public bool isDone = true;
     }
 
     public class UnityWebRequest
     {
-        public enum Result { InProgress, Success, ConnectionError, ProtocolError }
+        public enum Result { Success, ConnectionError, ProtocolError }
 
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
         string url, body, contentType;
