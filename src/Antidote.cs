@@ -59,4 +59,11 @@ public class Antidote : MonoBehaviour
             }
         }
     }
+
+    void OnTriggerExit2D(Collider2D collision)
+    {
+        if (collision.gameObject.CompareTag("Bubble")){
+            isWithBubble = false; //se alejo de la burbuja
+        }
+    }
 }

@@ -58,13 +58,12 @@ public class BridgeManager : MonoBehaviour
         timePassed += Time.deltaTime;
         //mientras no responda
         try{
-            // When the text doesn't parse, answer keeps its last value.
             answer = int.Parse(input.text);
         }catch{
-            //respuesta vacia
+            answer = 0; //respuesta vacia
         }
         
-        if (answer == number1 + number2){
+        if (number1 + number2 != 0 && answer == number1 + number2){
             addPoints();
         }
     }
@@ -97,7 +96,7 @@ public class BridgeManager : MonoBehaviour
         spriteGO.GetComponent<SpriteRenderer>().sprite = bridgeSprites[currI];
         Instantiate(spriteGO, new Vector2(xPos, yPos), Quaternion.identity);
 
-        // Zeroing both operands makes the typed answer stop matching, so the same sum isn't
+        // Zeroing both operands leaves a sum of 0, which Update never counts, so the same sum isn't
         // counted again on the following frames.
         number1 = 0;
         number2 = 0;

@@ -68,4 +68,11 @@ public class Gate : MonoBehaviour
         }
     }
 
+    void OnCollisionExit2D(Collision2D collision)
+    {
+        if(collision.gameObject.CompareTag("LogicBox")){
+            placeInBox = false; //se alejo de la caja
+        }
+    }
+
 }

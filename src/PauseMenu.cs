@@ -44,6 +44,8 @@ public class PauseMenu : MonoBehaviour
     }
 
     public void reloadScene(){
+        GameIsPaused = false;
+        Time.timeScale = 1f;
         SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
     }
 

@@ -1,7 +1,7 @@
 /*
  * Builds the tower one part at a time. A coroutine spawns each part above the last and waits until
  * the player drops it. Update watches the latest part and marks TowerMinigame completed once that
- * part lands on the tower.
+ * part lands on the tower, or falls off and is destroyed.
  */
 using System.Collections;
 using UnityEngine;
@@ -29,7 +29,11 @@ public class Tower : MonoBehaviour
     void Update() {
         // maxCollision 1 means the part scored a landing; raising it to 2 makes this fire only
         // once per part.
-        if(previous_gm.GetComponent<Tower_part>().maxCollision == 1) {//si ha colisionado con la parte de la torre
+        if(previous_gm == null) {//la ultima parte se cayo y se destruyo
+            gm.GetComponent<TowerMinigame>().completed = true; //nivel completo
+            enabled = false;
+        }
+        else if(previous_gm.GetComponent<Tower_part>().maxCollision == 1) {//si ha colisionado con la parte de la torre
             gm.GetComponent<TowerMinigame>().completed = true; //nivel completo
             previous_gm.GetComponent<Tower_part>().maxCollision++; //evitar puntos infinitos
         }

@@ -186,8 +186,9 @@ public class GameTests
         string[] buttons = { "goMinigame", "goMinigame", "goMiniworld", "goLevelSelect", "reloadScene", "MenuPrincipal" };
         for (int i = 0; i < buttons.Length; i++)
         {
-            Play("send PauseMenu " + buttons[i], "wait 3.1");
+            Play("send PauseMenu Pause", "send PauseMenu " + buttons[i], "wait 3.1");
             Assert.Equal(expected[i], Active);
+            Assert.False(PauseMenu.GameIsPaused);
             Assert.Single(GameObject.FindGameObjectsWithTag("pause_menu"));
         }
     }
@@ -213,6 +214,7 @@ public class GameTests
     {
         Scene(4);
         Play("touch Antidoto2 Burbuja1(Clone)", "wait 0.02", "send Antidoto2 OnMouseUp", "wait 0.02");
+        Play("touch Antidoto1 Burbuja1(Clone)", "wait 0.02", "leave Antidoto1 Burbuja1(Clone)", "send Antidoto1 OnMouseUp");
         Assert.Equal("X10", Shown("Corales"));
         Assert.NotNull(GameObject.Find("Burbuja1(Clone)"));
         Play("touch Antidoto1 Burbuja1(Clone)", "wait 0.02", "send Antidoto1 OnMouseUp", "wait 0.02");
@@ -241,7 +243,8 @@ public class GameTests
         Scene(6);
         string[] drops = { "AND Caja1", "OR Caja3", "NOT Caja2" };
         foreach (string drop in drops)
-            Play("touch " + drop, "wait 0.02", "leave " + drop, "send " + drop.Split(' ')[0] + " OnMouseUp");
+            Play("touch " + drop, "wait 0.02", "send " + drop.Split(' ')[0] + " OnMouseUp", "leave " + drop);
+        Play("touch AND Caja3", "wait 0.02", "leave AND Caja3", "send AND OnMouseUp");
         Assert.Equal("OR", GameObject.Find("Caja3").GetComponent<SpriteRenderer>().sprite.name);
         Play("send LogicGateManager evaluate", "wait 0.1");
         Assert.Equal("Incorrecto", Shown("Evaluacion"));
@@ -249,8 +252,8 @@ public class GameTests
         Play("wait 3");
         Assert.Null(GameObject.Find("Evaluacion"));
 
-        Play("touch OR Caja2", "wait 0.02", "leave OR Caja2", "send OR OnMouseUp");
-        Play("touch NOT Caja3", "wait 0.02", "leave NOT Caja3", "send NOT OnMouseUp");
+        Play("touch OR Caja2", "wait 0.02", "send OR OnMouseUp", "leave OR Caja2");
+        Play("touch NOT Caja3", "wait 0.02", "send NOT OnMouseUp", "leave NOT Caja3");
         Play("send LogicGateManager evaluate");
         Assert.Equal("¡Ganaste!", Shown("GanastePerdiste"));
         Assert.True(GM.levels[1]);
@@ -280,16 +283,17 @@ public class GameTests
     }
 
     [Fact]
-    public void FallenPartCostsPointsDownToZeroAndScoresUpTo1700Lose()
+    public void FallenPartsCostPointsDownToZeroAndScoresUpTo1700Lose()
     {
         Scene(8);
         Play("send PauseMenu Resume");
         Drop(1, "FinalDestiny");
         Assert.Equal("Puntuación0", Shown("Puntuacion"));
         Drop(2, "Base");
-        for (int part = 3; part <= 5; part++)
+        for (int part = 3; part <= 4; part++)
             Drop(part, $"Pieza{part - 1}(Clone)");
-        Assert.Equal("Puntuación: 1600", Shown("GanastePerdiste"));
+        Drop(5, "FinalDestiny");
+        Assert.Equal("Puntuación: 1050", Shown("GanastePerdiste"));
         Assert.False(GM.levels[2]);
         Assert.Contains("\"rama\":3,\"completado\":false", Posted("/nivel"));
     }
@@ -303,7 +307,7 @@ public class GameTests
         for (int round = 0; round < 4; round++)
         {
             int sum = Shown("Operacion").Split(" + ").Sum(int.Parse);
-            Play("type Respuesta " + sum, "wait 10");
+            Play("type Respuesta " + sum, "wait 0.1", "type Respuesta 0", "wait 9.9");
         }
         GameObject[] pieces = Host.objects.Where(o => o.name == "PiezaPuente(Clone)").ToArray();
         Assert.Equal(4, pieces.Length);

@@ -92,7 +92,7 @@ namespace UnityEngine
         static void Each(string message)
         {
             foreach (MonoBehaviour script in Scripts())
-                if (script.started && script.gameObject.activeInHierarchy)
+                if (script.started && script.enabled && script.gameObject.activeInHierarchy)
                     Call(script, message);
         }
 
@@ -190,6 +190,7 @@ namespace UnityEngine
                 DestroyNow(child.gameObject);
             if (!objects.Remove(obj))
                 return;
+            obj.destroyed = true;
             obj.transform.SetParent(null);
             coroutines.RemoveAll(c => c.owner.gameObject == obj);
             contacts.RemoveAll(c => c.a == obj || c.b == obj);

@@ -11,9 +11,16 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+#pragma warning disable CS0660, CS0661
     public class Object
     {
         public string name;
+        internal bool destroyed;
+
+        // As in the engine, a destroyed object equals null.
+        public static bool operator ==(Object a, Object b) => ReferenceEquals(a, b) || (a is null || a.destroyed) && (b is null || b.destroyed);
+
+        public static bool operator !=(Object a, Object b) => !(a == b);
 
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation)
         {
@@ -153,6 +160,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Component
     {
+        public bool enabled = true;
         internal bool awoken, started;
 
         public void StartCoroutine(IEnumerator routine) => Host.StartCoroutine(this, routine);
