@@ -75,8 +75,8 @@ public class BridgeManager : MonoBehaviour
             input.text = "";
             // Integer Random.Range excludes its upper bound, so each operand is 1 to 14 and sums
             // run from 2 to 28.
-            number1 = UnityEngine.Random.Range(1,15);
-            number2 = UnityEngine.Random.Range(1,15);
+            number1 = Random.Range(1,15);
+            number2 = Random.Range(1,15);
             operationText.text = number1 + " + " + number2;
             currI = i;
             // xPos grows before each wait, so round i's piece is placed at the starting xPos plus

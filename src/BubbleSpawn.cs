@@ -30,7 +30,7 @@ public class BubbleSpawn : MonoBehaviour
 
     public void Spawn()
     {
-        Vector2 Pos = (Vector2)gameObject.transform.position;
+        Vector2 Pos = gameObject.transform.position;
         // Example: ll = -4, rl = 4 and NextDouble 0.25 give x = -4 + 0.25 × 8 = -2.
         Pos.x = (float)(ll + rand.NextDouble() * (rl - ll));
         gameObject.transform.position = Pos;

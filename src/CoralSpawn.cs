@@ -32,7 +32,7 @@ public class CoralSpawn : MonoBehaviour
 
     public void Spawn()
     {
-        Vector2 Pos = (Vector2)gameObject.transform.position;
+        Vector2 Pos = gameObject.transform.position;
         Pos.x = (float)(ll + rand.NextDouble() * (rl - ll));
         gameObject.transform.position = Pos;
 

@@ -71,7 +71,7 @@ public class LogicGateManager : MonoBehaviour
     private IEnumerator wrongAnswer()
     {
         float time = 0;
-        Text eval = evalText.gameObject.GetComponent<Text>();
+        Text eval = evalText.GetComponent<Text>();
         evalText.SetActive(true);
         // Adds up scaled frame time until 3 seconds pass, then hides the message.
         while(time < 3)
