@@ -63,7 +63,7 @@ public class LevelManager : MonoBehaviour
             if (levels[i]){
                 // Opaque white tints nothing, so a completed artifact shows its picture in its own
                 // colours.
-                artifacts[i].GetComponent<Image>().color = new Color(1f,1f,1f,1f);
+                artifacts[i].GetComponent<Image>().color = Color.white;
             }
             yield return null;
         }

@@ -63,6 +63,8 @@ namespace UnityEngine
             this.a = a;
         }
 
+        public static Color white => new Color(1, 1, 1, 1);
+
         public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
     }
 
