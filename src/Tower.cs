@@ -9,7 +9,7 @@ using UnityEngine;
 public class Tower : MonoBehaviour
 {
     public GameObject[] tower_parts;
-    private GameObject previous_gm;
+    private GameObject last_part;
     public float start_x; //ancho
     public float start_y; //alto
     public float separation; //espacio entre un cuadro y otro el siguiente
@@ -29,13 +29,13 @@ public class Tower : MonoBehaviour
     void Update() {
         // maxCollision 1 means the part scored a landing; raising it to 2 makes this fire only
         // once per part.
-        if(previous_gm == null) {//la ultima parte se cayo y se destruyo
+        if(last_part == null) {//la ultima parte se cayo y se destruyo
             gm.GetComponent<TowerMinigame>().completed = true; //nivel completo
             enabled = false;
         }
-        else if(previous_gm.GetComponent<Tower_part>().maxCollision == 1) {//si ha colisionado con la parte de la torre
+        else if(last_part.GetComponent<Tower_part>().maxCollision == 1) {//si ha colisionado con la parte de la torre
             gm.GetComponent<TowerMinigame>().completed = true; //nivel completo
-            previous_gm.GetComponent<Tower_part>().maxCollision++; //evitar puntos infinitos
+            last_part.GetComponent<Tower_part>().maxCollision++; //evitar puntos infinitos
         }
     }
 
@@ -43,7 +43,7 @@ public class Tower : MonoBehaviour
     IEnumerator towerPartsSpawn() {
         // Starts at 1, so tower_parts[0] is never spawned here.
         for (int i = 1; i < tower_parts.Length; i ++) {
-            previous_gm = Instantiate(tower_parts[i], curr_position, Quaternion.identity); //generar parte
+            last_part = Instantiate(tower_parts[i], curr_position, Quaternion.identity); //generar parte
             curr_position.y += separation; //incrementar la separacion en altura
             // nextTowerPart stays true while the part slides sideways, so the next part spawns
             // only after Space drops this one.
@@ -52,6 +52,6 @@ public class Tower : MonoBehaviour
     }
 
     public bool nextTowerPart() {
-        return previous_gm.GetComponent<Tower_part>().horizontalMove;
+        return last_part.GetComponent<Tower_part>().horizontalMove;
     }
 }

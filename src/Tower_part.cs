@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class Tower_part : MonoBehaviour
 {
-    private GameObject score; //game manager del minijuego
+    private GameObject gm; //game manager del minijuego
     public Rigidbody2D rb; //fisica de la parte de la torre
     public bool horizontalMove; //booleano de movimiento horizontal
     public int maxCollision; //maximo de colisiones utilizado para cuando colisiona con el triangulo
@@ -20,7 +20,7 @@ public class Tower_part : MonoBehaviour
         rb.gravityScale = 0; //no tiene fisica
         horizontalMove = true;
         maxCollision = 0;
-        score = GameObject.FindGameObjectWithTag("TowerMinigame");
+        gm = GameObject.FindGameObjectWithTag("TowerMinigame");
     }
 
     // Update is called once per frame
@@ -51,13 +51,13 @@ public class Tower_part : MonoBehaviour
         speed *= -1; //invertir el movimiento horizontal
         if (collision.gameObject.CompareTag("FinalDestiny"))
         { //si colisiono con el triangulo
-            score.GetComponent<TowerMinigame>().substractPoints(); //restar puntos
+            gm.GetComponent<TowerMinigame>().substractPoints(); //restar puntos
             Destroy(this.gameObject); //destruir parte si no colisiono con nada
         }
         // maxCollision caps scoring at one landing per part; Tower later raises it to 2.
         if (collision.gameObject.CompareTag("TowerPart") && maxCollision < 1)
         { //si colisiono con torre y aun no llega al limite de aumentar puntos
-            score.GetComponent<TowerMinigame>().addPoints(); //sumar puntos
+            gm.GetComponent<TowerMinigame>().addPoints(); //sumar puntos
             maxCollision++;
         }
     }
