@@ -237,13 +237,19 @@ public class GameTests
         Assert.Contains("\"rama\":1,\"completado\":false", Posted("/nivel"));
     }
 
+    // Drops a gate on a box; then it springs back and leaves the box.
+    static void Place(string gate, string box)
+    {
+        Play($"touch {gate} {box}", "wait 0.02", $"send {gate} OnMouseUp", $"leave {gate} {box}");
+    }
+
     [Fact]
     public void GatesOnTheRightBoxesWinAndAWrongOneFails()
     {
         Scene(6);
-        string[] drops = { "AND Caja1", "OR Caja3", "NOT Caja2" };
-        foreach (string drop in drops)
-            Play("touch " + drop, "wait 0.02", "send " + drop.Split(' ')[0] + " OnMouseUp", "leave " + drop);
+        Place("AND", "Caja1");
+        Place("OR", "Caja3");
+        Place("NOT", "Caja2");
         Play("touch AND Caja3", "wait 0.02", "leave AND Caja3", "send AND OnMouseUp");
         Assert.Equal("OR", GameObject.Find("Caja3").GetComponent<SpriteRenderer>().sprite.name);
         Play("send LogicGateManager evaluate", "wait 0.1");
@@ -252,8 +258,8 @@ public class GameTests
         Play("wait 3");
         Assert.Null(GameObject.Find("Evaluacion"));
 
-        Play("touch OR Caja2", "wait 0.02", "send OR OnMouseUp", "leave OR Caja2");
-        Play("touch NOT Caja3", "wait 0.02", "send NOT OnMouseUp", "leave NOT Caja3");
+        Place("OR", "Caja2");
+        Place("NOT", "Caja3");
         Play("send LogicGateManager evaluate");
         Assert.Equal("¡Ganaste!", Shown("GanastePerdiste"));
         Assert.True(GM.levels[1]);
